@@ -1,4 +1,3 @@
-using DRARELIA.Forms;
 using DRARELIA.Model;
 using System;
 using System.Windows;

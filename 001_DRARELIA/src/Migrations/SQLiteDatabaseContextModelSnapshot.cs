@@ -260,6 +260,18 @@ namespace DRARELIA.Migrations
                     b.Property<string>("TelPere")
                         .HasColumnType("TEXT");
 
+                    b.Property<bool>("debiteurMere")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<bool>("debiteurPere")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<string>("nationalNumberMere")
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("nationalNumberPere")
+                        .HasColumnType("TEXT");
+
                     b.HasKey("ParentsId");
 
                     b.ToTable("Parents");

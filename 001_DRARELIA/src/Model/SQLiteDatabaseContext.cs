@@ -43,6 +43,7 @@ namespace DRARELIA.Model
         /// </summary>
         public void InitializeDB(object sender, DoWorkEventArgs e)
         {
+            this.Database.Migrate();
             System.Threading.Thread.Sleep(1000);
             (sender as BackgroundWorker).ReportProgress(10);
             if (Medecins.Count() == 0)
