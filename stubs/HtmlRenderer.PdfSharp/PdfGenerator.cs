@@ -56,7 +56,7 @@ namespace TheArtOfDev.HtmlRenderer.PdfSharp
             Stack<(string Name, bool Hidden)> open = new Stack<(string, bool)>();
             void EndLine()
             {
-                string text = Regex.Replace(line.ToString(), "[ \\t]+", " ").Trim();
+                string text = line.ToString().Trim();
                 if (text.Length > 0) lines.Add(text);
                 line.Clear();
             }

@@ -96,7 +96,7 @@ namespace DRARELIA.Reports
                             // SaslMechanismOAuth2 below as the only token-based login, so the
                             // client does not try one of its own first.
                             client.AuthenticationMechanisms.Remove("XOAUTH2");
-                            await client.ConnectAsync("smtp.office365.com", 587, SecureSocketOptions.StartTls);
+                            await client.ConnectAsync(Properties.Settings.Default.Smtp, Properties.Settings.Default.Port, SecureSocketOptions.StartTls);
 
                             // Authentication happens after ConnectAsync, so a sign-in prompt can
                             // appear while the SMTP connection is already open; a slow interactive

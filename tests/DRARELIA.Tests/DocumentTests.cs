@@ -1,0 +1,92 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using DocumentFormat.OpenXml.Packaging;
+using DRARELIA.Model;
+using DRARELIA.Properties;
+using DRARELIA.Reports;
+using UglyToad.PdfPig;
+using Xunit;
+
+namespace DRARELIA.Tests
+{
+    public class DocumentTests
+    {
+        public DocumentTests()
+        {
+            // The program starts from its output folder, where the templates are copied.
+            Environment.CurrentDirectory = AppContext.BaseDirectory;
+            CultureInfo.CurrentCulture = new CultureInfo("fr-BE");
+        }
+
+        private static string InvoiceText(Enfant enfant, int nbreAIJC)
+        {
+            string file = Path.Combine(TestDatabase.Folder, "Facture-EmmaDupont.pdf");
+            ReportUtilities.CreateInvoice("Facture-EmmaDupont.pdf", enfant, new DateTime(2026, 11, 1), 10, 30, 4, 18, nbreAIJC, 0);
+            using PdfDocument pdf = PdfDocument.Open(file);
+            return string.Join(" ", pdf.GetPages().SelectMany(p => p.GetWords()).Select(w => w.Text));
+        }
+
+        [Fact]
+        public void InvoiceHoldsTheChildTheMonthTheAmountsAndTheBankAccount()
+        {
+            Settings.Default.BankAccount = "BE71096123456769";
+            Enfant enfant = new Enfant { Nom = "Dupont", Prenom = "Emma", DateDeNaissance = new DateTime(2025, 3, 14) };
+
+            string text = InvoiceText(enfant, 0);
+            Assert.Contains("Dupont Emma", text);
+            Assert.Contains("NOVEMBRE 2026", text);
+            Assert.Contains("14/03/2025", text);
+            Assert.Contains("Journées 10 30,00 300,00", text);
+            Assert.Contains("Demi-journées 4 18,00 72,00", text);
+            Assert.Contains("372,00", text);
+            Assert.Contains("BE71096123456769", text);
+            Assert.DoesNotContain("Injustif", text);
+
+            text = InvoiceText(enfant, 2);
+            Assert.Contains("Injustif. : 2 42,00", text);
+            Assert.Contains("414,00", text);
+        }
+
+        [Fact]
+        public void ContractHoldsTheChildTheParentsAndTheSchedule()
+        {
+            using SQLiteDatabaseContext context = TestDatabase.Create();
+            int jc = TypePresence.TypePresenceJC(context).TypePresenceId;
+            int demi = TypePresence.TypePresenceDemi(context).TypePresenceId;
+            Parents parents = new Parents { NomMere = "Martin", PrenomMere = "Julie", TelMere = "0470123456", EmailMere = "julie@example.org", NomPere = "Dupont", PrenomPere = "Marc", TelPere = "", EmailPere = "" };
+            Horaire horaire = new Horaire { Presence1Fk = jc, Presence2Fk = jc, Presence3Fk = demi, Presence4Fk = jc, Presence5Fk = demi };
+            context.AddRange(parents, horaire);
+            context.SaveChanges();
+            Enfant enfant = new Enfant
+            {
+                Nom = "Dupont", Prenom = "Emma", DateDeNaissance = new DateTime(2025, 3, 14), NumNational = "25031412345",
+                Adresse = "Rue Haute 3", CodePostal = "4680", Localite = "Oupeye",
+                DateEntree = new DateTime(2026, 1, 5), DateSortie = new DateTime(2027, 9, 14),
+                ParentsFk = parents.ParentsId, HoraireFk = horaire.HoraireId
+            };
+            context.Enfants.Add(enfant);
+            context.SaveChanges();
+            string file = Path.Combine(TestDatabase.Folder, "Contrat Dupont Emma.docx");
+
+            Assert.True(ReportUtilities.CreateContrat(context, enfant, file));
+
+            using WordprocessingDocument doc = WordprocessingDocument.Open(file, false);
+            string text = doc.MainDocumentPart.Document.Body.InnerText;
+            Assert.DoesNotMatch("#[A-Z0-9]+#", text);
+            Assert.Contains("Dupont Emma", text);
+            Assert.Contains("14/03/2025", text);
+            Assert.Contains("Rue Haute 3 4680 Oupeye", text);
+            Assert.Contains("25031412345", text);
+            Assert.Contains("Martin Julie", text);
+            Assert.Contains("0470123456", text);
+            Assert.Contains("julie@example.org", text);
+            Assert.Contains("3 journées et 2 demi-journées", text);
+            Assert.Contains("12 journées et 8 demi-journées", text);
+            Assert.Contains("05/01/2026", text);
+            Assert.Contains("14/09/2027", text);
+        }
+    }
+}
