@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using DRARELIA.Model;
@@ -40,6 +41,50 @@ namespace DRARELIA.Tests
                 context.SaveChanges();
             }
             return context;
+        }
+
+        public static int TypeId(SQLiteDatabaseContext context, string abbreviation) =>
+            context.TypePresences.First(x => x.Abbreviation == abbreviation).TypePresenceId;
+
+        public static string Abbreviation(SQLiteDatabaseContext context, Presence presence) =>
+            context.TypePresences.Find(presence.TypePresenceId).Abbreviation;
+
+        /// <summary>
+        /// A saved child born on 15/01/2025, with parents, prices 30 (day) and 18 (half day), and
+        /// a schedule given as the abbreviations of Monday to Friday.
+        /// </summary>
+        public static Enfant AddEnfant(SQLiteDatabaseContext context, string prenom, DateTime entree, DateTime sortie, params string[] week)
+        {
+            Horaire horaire = new Horaire
+            {
+                Presence1Fk = TypeId(context, week[0]), Presence2Fk = TypeId(context, week[1]), Presence3Fk = TypeId(context, week[2]),
+                Presence4Fk = TypeId(context, week[3]), Presence5Fk = TypeId(context, week[4])
+            };
+            Parents parents = new Parents { NomMere = "Martin", TelMere = "0470111111", NomPere = "Dupont", TelPere = "0470222222" };
+            context.AddRange(horaire, parents);
+            context.SaveChanges();
+            Enfant enfant = new Enfant
+            {
+                Nom = "Dupont", Prenom = prenom, DateDeNaissance = new DateTime(2025, 1, 15), DateEntree = entree, DateSortie = sortie,
+                Prix1 = 30, Prix2 = 18, HoraireFk = horaire.HoraireId, ParentsFk = parents.ParentsId
+            };
+            context.Enfants.Add(enfant);
+            context.SaveChanges();
+            return enfant;
+        }
+
+        /// <summary>
+        /// A child's month of presences, made as PresencesPage.FetchData makes it.
+        /// </summary>
+        public static List<Presence> CreateMonth(SQLiteDatabaseContext context, Enfant enfant, DateTime startDate)
+        {
+            var endDate = startDate.AddMonths(1).AddSeconds(-1.0);
+            for (var d = startDate; d <= endDate; d = d.AddDays(1.0))
+            {
+                enfant.CreatePresence(context, d);
+            }
+            context.SaveChanges();
+            return Presence.ListPresencesEnfant(context, enfant.EnfantId, startDate, endDate);
         }
 
         /// <summary>
