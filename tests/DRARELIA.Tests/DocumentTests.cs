@@ -54,20 +54,15 @@ namespace DRARELIA.Tests
         public void ContractHoldsTheChildTheParentsAndTheSchedule()
         {
             using SQLiteDatabaseContext context = TestDatabase.Create();
-            int jc = TypePresence.TypePresenceJC(context).TypePresenceId;
-            int demi = TypePresence.TypePresenceDemi(context).TypePresenceId;
-            Parents parents = new Parents { NomMere = "Martin", PrenomMere = "Julie", TelMere = "0470123456", EmailMere = "julie@example.org", NomPere = "Dupont", PrenomPere = "Marc", TelPere = "", EmailPere = "" };
-            Horaire horaire = new Horaire { Presence1Fk = jc, Presence2Fk = jc, Presence3Fk = demi, Presence4Fk = jc, Presence5Fk = demi };
-            context.AddRange(parents, horaire);
-            context.SaveChanges();
-            Enfant enfant = new Enfant
-            {
-                Nom = "Dupont", Prenom = "Emma", DateDeNaissance = new DateTime(2025, 3, 14), NumNational = "25031412345",
-                Adresse = "Rue Haute 3", CodePostal = "4680", Localite = "Oupeye",
-                DateEntree = new DateTime(2026, 1, 5), DateSortie = new DateTime(2027, 9, 14),
-                ParentsFk = parents.ParentsId, HoraireFk = horaire.HoraireId
-            };
-            context.Enfants.Add(enfant);
+            Enfant enfant = TestDatabase.AddEnfant(context, "Emma", new DateTime(2026, 1, 5), new DateTime(2027, 9, 14), "1", "1", "0,5", "1", "0,5");
+            enfant.NumNational = "25011512345";
+            enfant.Adresse = "Rue Haute 3";
+            enfant.CodePostal = "4680";
+            enfant.Localite = "Oupeye";
+            Parents parents = context.Parents.Find(enfant.ParentsFk);
+            parents.PrenomMere = "Julie";
+            parents.EmailMere = "julie@example.org";
+            parents.EmailPere = "";
             context.SaveChanges();
             string file = Path.Combine(TestDatabase.Folder, "Contrat Dupont Emma.docx");
 
@@ -77,11 +72,11 @@ namespace DRARELIA.Tests
             string text = doc.MainDocumentPart.Document.Body.InnerText;
             Assert.DoesNotMatch("#[A-Z0-9]+#", text);
             Assert.Contains("Dupont Emma", text);
-            Assert.Contains("14/03/2025", text);
+            Assert.Contains("15/01/2025", text);
             Assert.Contains("Rue Haute 3 4680 Oupeye", text);
-            Assert.Contains("25031412345", text);
+            Assert.Contains("25011512345", text);
             Assert.Contains("Martin Julie", text);
-            Assert.Contains("0470123456", text);
+            Assert.Contains("0470111111", text);
             Assert.Contains("julie@example.org", text);
             Assert.Contains("3 journées et 2 demi-journées", text);
             Assert.Contains("12 journées et 8 demi-journées", text);

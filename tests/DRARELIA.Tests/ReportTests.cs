@@ -106,15 +106,17 @@ namespace DRARELIA.Tests
 
             Assert.Equal(("Emma", "15-01-2025", "1", "0,5", "1", "1", " ", null), (row.PrenomEnfant, row.DateNaissance, row.Lundi, row.Mardi, row.Mercredi, row.Jeudi, row.Vendredi, row.Note));
             Assert.Equal("!! Horaire variable !! =>  Fin de garde le 20/06/2026", leoRow.Note);
-            foreach (ReportPlanningRow morning in new[] { new ReportPlanningRow(context, enfants, 0, June), new ReportPlanningRow(context, new List<GroupeItem> { groupe }, 0, June) })
+            ReportPlanningRow groupMorning = new ReportPlanningRow(context, new List<GroupeItem> { groupe }, 0, June);
+            ReportPlanningRow groupAfternoon = new ReportPlanningRow(context, new List<GroupeItem> { groupe }, 1, June);
+            foreach (ReportPlanningRow morning in new[] { new ReportPlanningRow(context, enfants, 0, June), groupMorning })
             {
                 Assert.Equal(("2", "2", "1", "2", "1"), (morning.Lundi, morning.Mardi, morning.Mercredi, morning.Jeudi, morning.Vendredi));
             }
-            foreach (ReportPlanningRow afternoon in new[] { new ReportPlanningRow(context, enfants, 1, June), new ReportPlanningRow(context, new List<GroupeItem> { groupe }, 1, June) })
+            foreach (ReportPlanningRow afternoon in new[] { new ReportPlanningRow(context, enfants, 1, June), groupAfternoon })
             {
                 Assert.Equal(("1", "1", "1", "2", "1"), (afternoon.Lundi, afternoon.Mardi, afternoon.Mercredi, afternoon.Jeudi, afternoon.Vendredi));
             }
-            Assert.Equal("Total Après-midi", new ReportPlanningRow(context, new List<GroupeItem> { groupe }, 1, June).DateNaissance);
+            Assert.Equal("Total Après-midi", groupAfternoon.DateNaissance);
         }
 
         [Fact]
