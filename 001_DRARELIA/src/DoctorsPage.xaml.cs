@@ -53,11 +53,6 @@ namespace DRARELIA
                 listMedecins.SelectedItem = selected;
                 ReadRecord();
             }
-
-            // Runs even when no doctor exists; then SelectedMedecin keeps its previous value, and
-            // a new unsaved Medecin has MedecinId 0.
-            ListEnfants = DbContext.Enfants.Where(x => x.MedecinFk == SelectedMedecin.MedecinId).OrderBy(x => x.Nom).ToList();
-            listEnfants.ItemsSource = ListEnfants;
         }
 
         private void DataGridSelectionChanged(object sender, SelectedCellsChangedEventArgs e)
@@ -75,6 +70,8 @@ namespace DRARELIA
             TNom.Text = SelectedMedecin.Nom;
             TEmail.Text = SelectedMedecin.Email;
             TTel.Text = SelectedMedecin.Tel;
+            ListEnfants = DbContext.Enfants.Where(x => x.MedecinFk == SelectedMedecin.MedecinId).OrderBy(x => x.Nom).ToList();
+            listEnfants.ItemsSource = ListEnfants;
         }
 
 

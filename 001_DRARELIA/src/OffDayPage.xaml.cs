@@ -116,11 +116,13 @@ namespace DRARELIA
         }
         private void ActionSave(object sender, RoutedEventArgs e)
         {
-            // An existing closure whose range changed is replaced: its old weekdays are restored
-            // from each child's schedule, the row is removed, and a new Conge is created for the
+            // An existing closure whose range changed is replaced: the row is removed, its old
+            // weekdays are restored from each child's schedule, and a new Conge is created for the
             // new range. Throws if no date is selected in newCongeCalendar.
             if ((newCongeCalendar.SelectedDates.First() != SelectedConge.DateDebut || newCongeCalendar.SelectedDates.Last() != SelectedConge.DateFin) && SelectedConge.CongeId > 0)
             {
+                DbContext.Conge.Remove(SelectedConge);
+                DbContext.SaveChanges();
                 foreach (var item in DbContext.Presences.Where(x => x.Jour >= SelectedConge.DateDebut && x.Jour <= SelectedConge.DateFin).ToList())
                 {
                     // Weekends are skipped here, matching the save loop below, which only ever
@@ -130,8 +132,6 @@ namespace DRARELIA
                         DbContext.Enfants.Find(item.EnfantFk).UpdatePresence(DbContext, item.Jour, item);
                     }
                 }
-                DbContext.Conge.Remove(SelectedConge);
-                DbContext.SaveChanges();
                 SelectedConge = new Conge();
             }
             // SelectedDates keeps the order of the SingleRange selection, so First and Last give

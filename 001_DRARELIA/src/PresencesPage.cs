@@ -26,7 +26,7 @@ namespace DRARELIA
         public Enfant SelectedEnfant = new Enfant();
         public List<Enfant> ListEnfants = new List<Enfant>();
         public List<Presence> childPresences = new List<Presence>();
-        public List<TypePresence> ListTypes = new List<TypePresence>();
+        public List<TypePresence> ListTypes { get; set; } = new List<TypePresence>();
         private readonly TypePresence TypePresenceJC;
         private readonly TypePresence TypePresenceDemi;
         private readonly TypePresence TypePresenceAbs;

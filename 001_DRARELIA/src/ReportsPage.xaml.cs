@@ -57,7 +57,8 @@ namespace DRARELIA
             comboTypeCalender.SelectedIndex = 0;
             comboTypeReport.SelectedIndex = 0;
             // While ReportType is not 2, ListBoxGroupes_SelectionChanged ignores selection
-            // changes, so this preselection does not rebuild ListSelectedGroupes.
+            // changes, so ComboTypeReport_SelectionChanged takes this preselection when "Horaire"
+            // is picked.
             listBoxGroupes.SelectedIndex = 0;
 
             listBoxGroupes.IsEnabled = false;
@@ -117,6 +118,7 @@ namespace DRARELIA
                 comboTypeCalender.IsEnabled = false;
 
                 ReportType = 2;
+                ListSelectedGroupes = listBoxGroupes.SelectedItems.Cast<GroupeItem>().ToList();
                 initFetchData();
             }
         }

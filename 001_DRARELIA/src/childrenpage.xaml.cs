@@ -152,7 +152,7 @@ namespace DRARELIA
             SelectedHoraire = new Horaire();
             SelectedHoraire.IsVariable = false;
             SelectedMedecin = ListMedecins.First() ?? new Medecin();
-            SelectedGroupe = ListGroupes.First() ?? new GroupeItem();
+            SelectedGroupe = ListGroupes.FirstOrDefault() ?? new GroupeItem();
 
             SelectedEnfant.Nom = "Nom enfant";
             SelectedEnfant.Prenom = "Prénom enfant";
@@ -304,7 +304,7 @@ namespace DRARELIA
             // created.
             if(SelectedEnfant.DateEntree > newDate)
             {
-                Vaccin vaccinEntree = DbContext.Vaccins.Where(x => x.Nom == "Visite d'entrée").First();
+                Vaccin vaccinEntree = DbContext.Vaccins.Where(x => x.Nom == "Visite d'entrée").FirstOrDefault();
 
                 if(vaccinEntree != null)
                 {
@@ -339,7 +339,7 @@ namespace DRARELIA
             }
             else if(SelectedEnfant.DateEntree < newDate)
             {
-                Vaccin vaccinEntree = DbContext.Vaccins.Where(x => x.Nom == "Visite d'entrée").First();
+                Vaccin vaccinEntree = DbContext.Vaccins.Where(x => x.Nom == "Visite d'entrée").FirstOrDefault();
 
                 if (vaccinEntree != null)
                 {
@@ -685,6 +685,7 @@ namespace DRARELIA
             // DELETE ENFANT
             DbContext.Enfants.Remove(enfant);
             DbContext.SaveChanges();
+            SelectedEnfant = new Enfant();
 
             ResetChildrenList(comboSort.SelectedIndex);
         }

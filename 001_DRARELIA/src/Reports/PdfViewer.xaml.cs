@@ -52,7 +52,7 @@ namespace DRARELIA.Reports
                     {
                         var message = new MimeMessage();
 
-                        message.From.Add(new MailboxAddress("Les Petites Pousses", Properties.Settings.Default.AdresseMail));
+                        message.From.Add(new MailboxAddress(Properties.Settings.Default.Expediteur, Properties.Settings.Default.AdresseMail));
                         // The father's address is added before the mother's, so with two addresses
                         // the confirmation lists them in that order.
                         if (this.SelectedParent.EmailPere != null && this.SelectedParent.EmailPere != "")
