@@ -103,8 +103,9 @@ namespace DRARELIA
         {
             SelectedGroupeItem.Nom = tNom.Text;
             SelectedGroupeItem.Referente = tReferente.Text;
-            SelectedGroupeItem.DateDebut = datePickerStart.SelectedDate.Value;
-            SelectedGroupeItem.DateFin = datePickerStop.SelectedDate.Value;
+            // A cleared date is saved as the default date, which for DateFin means no end date.
+            SelectedGroupeItem.DateDebut = datePickerStart.SelectedDate ?? new DateTime();
+            SelectedGroupeItem.DateFin = datePickerStop.SelectedDate ?? new DateTime();
             SelectedGroupeItem.SousGroupeFk = (comboSousGroupe.SelectedItem as SousGroupe).SousGroupeId;
             // A GroupeItemId of 0 marks a record not yet stored, so it is added; any other id
             // updates the existing row.
@@ -196,7 +197,7 @@ namespace DRARELIA
         {
             foreach (Enfant enfant in ListEnfants)
             {
-                enfant.SousGroupeFk = 0;
+                enfant.GroupeFk = 0;
 
             }
             // The children and the group removal are written in a single SaveChanges call.

@@ -180,7 +180,7 @@ namespace DRARELIA
 
                 DbContext.Vaccinations.Add(vaccination);
             }
-            DbContext.SaveChangesAsync();
+            DbContext.SaveChanges();
         }
     }   
 }

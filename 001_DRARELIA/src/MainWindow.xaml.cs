@@ -31,7 +31,19 @@ namespace DRARELIA
             // thread, where the progress bar can be updated.
             bw.DoWork += DbContext.InitializeDB;
             bw.ProgressChanged += Worker_ProgressChanged;
+            bw.RunWorkerCompleted += Worker_RunWorkerCompleted;
             bw.RunWorkerAsync();            
+        }
+
+        public void Worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            // An exception in InitializeDB never reaches 100: it is shown, and the window closes
+            // instead of waiting.
+            if (e.Error != null)
+            {
+                MessageBox.Show(e.Error.Message, Title, MessageBoxButton.OK, MessageBoxImage.Error);
+                Close();
+            }
         }
 
         public void Worker_ProgressChanged(object sender, ProgressChangedEventArgs e) 

@@ -119,7 +119,7 @@ namespace DRARELIA
             // An existing closure whose range changed is replaced: the row is removed, its old
             // weekdays are restored from each child's schedule, and a new Conge is created for the
             // new range. Throws if no date is selected in newCongeCalendar.
-            if ((newCongeCalendar.SelectedDates.First() != SelectedConge.DateDebut || newCongeCalendar.SelectedDates.Last() != SelectedConge.DateFin) && SelectedConge.CongeId > 0)
+            if ((newCongeCalendar.SelectedDates.Min() != SelectedConge.DateDebut || newCongeCalendar.SelectedDates.Max() != SelectedConge.DateFin) && SelectedConge.CongeId > 0)
             {
                 DbContext.Conge.Remove(SelectedConge);
                 DbContext.SaveChanges();
@@ -134,17 +134,14 @@ namespace DRARELIA
                 }
                 SelectedConge = new Conge();
             }
-            // SelectedDates keeps the order of the SingleRange selection, so First and Last give
-            // the range ends as picked.
-            SelectedConge.DateDebut = newCongeCalendar.SelectedDates.First();
-            SelectedConge.DateFin = newCongeCalendar.SelectedDates.Last();
+            // SelectedDates keeps the order in which the range was dragged, so Min and Max give its
+            // ends whichever way it was picked.
+            SelectedConge.DateDebut = newCongeCalendar.SelectedDates.Min();
+            SelectedConge.DateFin = newCongeCalendar.SelectedDates.Max();
             if (SelectedConge.CongeId == 0)
             {
                 DbContext.Conge.Add(SelectedConge);
             }
-            // The confirmation is shown before SaveChanges, so it appears even if the save below
-            // fails.
-            MessageBox.Show("Le congé a été sauvegardé avec succès", "Les Petits Pas", MessageBoxButton.OK, MessageBoxImage.Information);
             var presences = DbContext.Presences.Where(x => x.Jour >= SelectedConge.DateDebut && x.Jour <= SelectedConge.DateFin).ToList();
             // Requires a TypePresence with abbreviation "CC"; First() throws if it is missing. The
             // rows marked with it carry a price of 0, so closure days are not charged.
@@ -159,6 +156,8 @@ namespace DRARELIA
                 }
             }
             DbContext.SaveChanges();
+            // The confirmation is shown only once SaveChanges has succeeded.
+            MessageBox.Show("Le congé a été sauvegardé avec succès", "Les Petits Pas", MessageBoxButton.OK, MessageBoxImage.Information);
             FetchConges(SelectedConge);
         }
 

@@ -96,6 +96,7 @@ namespace DRARELIA
                 this.SelectedEnfant = null!;
                 this.presencesTable.Visibility = Visibility.Hidden;
                 this.summary.Visibility = Visibility.Hidden;
+                this.correction.Visibility = Visibility.Hidden;
             }
         }
 

@@ -200,6 +200,7 @@ namespace DRARELIA
                 Worker.WorkerReportsProgress = true;
                 Worker.DoWork += new DoWorkEventHandler(FetchData);
                 Worker.ProgressChanged += new ProgressChangedEventHandler(Worker_ProgressChanged);
+                Worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(Worker_RunWorkerCompleted);
                 // The displayed date is read here on the UI thread and passed to the worker as its
                 // argument, because the worker thread cannot read WPF controls.
                 Worker.RunWorkerAsync(reportsCalendar.DisplayDate);
@@ -224,8 +225,22 @@ namespace DRARELIA
         }
 
         /// <summary>
+        /// Runs on the UI thread. An exception in FetchData is shown, and the page is left as at
+        /// 100, with its controls enabled again.
+        /// </summary>
+        public void Worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            if (e.Error != null)
+            {
+                MessageBox.Show(e.Error.Message, "Les Petits Bourgeons", MessageBoxButton.OK, MessageBoxImage.Error);
+                Worker_ProgressChanged(sender, new ProgressChangedEventArgs(100, null));
+            }
+        }
+
+        /// <summary>
         /// Runs on the worker thread. Every change to a control goes through Dispatcher.Invoke. The
-        /// last call always reports 100, and that is what shows the data box.
+        /// last call reports 100, and that is what shows the data box; an exception skips it and
+        /// is shown by Worker_RunWorkerCompleted.
         /// </summary>
         public void FetchData(object sender, DoWorkEventArgs e)
         {
@@ -287,7 +302,7 @@ namespace DRARELIA
 
                 // The totals row, built with a null child, is added only when at least one row
                 // exists.
-                if(reportDataGrid.Items.Count > 0)
+                if(Dispatcher.Invoke(() => reportDataGrid.Items.Count) > 0)
                 {
                     ReportPresencesMonthlyRow reportData = new ReportPresencesMonthlyRow(DbContext, null, DateStart, DateEnd, ListTypesPresences);
 
@@ -433,7 +448,7 @@ namespace DRARELIA
 
                 // The yearly totals row goes into ListAnnualyRows as well, so the Excel export
                 // receives it together with the other rows.
-                if (reportDataGrid.Items.Count > 0)
+                if (Dispatcher.Invoke(() => reportDataGrid.Items.Count) > 0)
                 {
                     ReportPresencesAnnuallyRow reportData = new ReportPresencesAnnuallyRow(DbContext, null, DateStart.Year);
                     ListAnnualyRows.Add(reportData);
@@ -460,8 +475,13 @@ namespace DRARELIA
                     // leaves the grid without columns.
                     if(!fistColumnCreated)
                     {
+                        // The controls stay disabled while rows are being added, as in the attendance
+                        // reports, so the report type cannot change under the medical rows.
                         Dispatcher.Invoke(() =>
                         {
+                            reportsCalendar.IsEnabled = false;
+                            comboTypeCalender.IsEnabled = false;
+                            comboTypeReport.IsEnabled = false;
                             CreateColumns(new DateTime());
                         });
 

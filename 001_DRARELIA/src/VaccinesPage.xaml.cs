@@ -123,16 +123,20 @@ namespace DRARELIA
         /// <param name="e"></param>
         private void DatePicker_SelectedDateChanged(object sender, SelectionChangedEventArgs e)
         {
-            var vaccin = vaccinsTable.SelectedItem as Vaccination;
-            if (vaccin != null)
+            // The picker's own row gives the vaccine, whichever row is selected. A cleared picker
+            // gives the default date, not yet given.
+            var vaccin = (sender as DatePicker).DataContext as Vaccination;
+            DateTime date = (sender as DatePicker).SelectedDate ?? new DateTime();
+            // Loading a row also raises this event, with the date the vaccine already has.
+            if (vaccin != null && vaccin.DateEffectivee != date)
             {
-                // Writes only when the selected vaccine belongs to the displayed child, so a stale
-                // selection cannot update another child's record.
+                // Writes only when the row's vaccine belongs to the displayed child, so a stale
+                // row cannot update another child's record.
                 if (SelectedEnfant.EnfantId == vaccin.EnfantFk)
                 {
                     // The binding is OneWay, so the new date reaches the entity only through this
                     // assignment.
-                    vaccin.DateEffectivee = (sender as DatePicker).SelectedDate.Value;
+                    vaccin.DateEffectivee = date;
                     DbContext.Update(vaccin);
                     DbContext.SaveChanges();
 
@@ -150,16 +154,17 @@ namespace DRARELIA
         /// <param name="e"></param>
         public void CheckedManaged(object sender, RoutedEventArgs e)
         {
-            // Acts on the grid's selected item, not on the row whose checkbox raised the event.
-            var vaccin = (Vaccination)vaccinsTable.SelectedItem;
-            if (vaccin != null)
+            // Acts on the row whose checkbox raised the event, whichever row is selected. Loading a
+            // row also raises it, for a vaccine already managed, which changes nothing.
+            var vaccin = (sender as CheckBox).DataContext as Vaccination;
+            if (vaccin != null && !vaccin.IsSelfManaged)
             {
                 // The checkbox binding is OneWay, so the flag is stored here and saved at once.
                 vaccin.IsSelfManaged = true;
                 DbContext.Update(vaccin);
                 DbContext.SaveChanges();
 
-                (vaccinsTable.ItemContainerGenerator.ContainerFromIndex(vaccinsTable.SelectedIndex) as DataGridRow).Background = new SolidColorBrush(Color.FromRgb(173, 255, 47));
+                DataGridRow.GetRowContainingElement(sender as CheckBox).Background = new SolidColorBrush(Color.FromRgb(173, 255, 47));
             }
         }
 
@@ -170,14 +175,14 @@ namespace DRARELIA
         /// <param name="e"></param>
         public void UncheckedManaged(object sender, RoutedEventArgs e)
         {
-            var vaccin = (Vaccination)vaccinsTable.SelectedItem;
-            if (vaccin != null)
+            var vaccin = (sender as CheckBox).DataContext as Vaccination;
+            if (vaccin != null && vaccin.IsSelfManaged)
             {
                 vaccin.IsSelfManaged = false;
                 DbContext.Update(vaccin);
                 DbContext.SaveChanges();
 
-                (vaccinsTable.ItemContainerGenerator.ContainerFromIndex(vaccinsTable.SelectedIndex) as DataGridRow).Background = new SolidColorBrush(Colors.Red);
+                DataGridRow.GetRowContainingElement(sender as CheckBox).Background = new SolidColorBrush(Colors.Red);
             }
         }
     }

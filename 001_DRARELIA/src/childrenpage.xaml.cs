@@ -272,6 +272,55 @@ namespace DRARELIA
 
         private void ActionSave(object sender, RoutedEventArgs e)
         {
+            // A cleared date field stops the save before anything is changed.
+            if (DatePickerEntree.SelectedDate == null || DatePickerSortie.SelectedDate == null || DatePickerNaissance.SelectedDate == null || DatePickerDebut70.SelectedDate == null || DatePickerFin70.SelectedDate == null)
+            {
+                MessageBox.Show("Veuillez entrer des dates correctes !", "Crèche Exemple", MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
+            }
+
+            // CHECK PRICE UPDATE
+            bool priceChanged = false;
+            bool datePFPModified = false;
+
+            // Both PFP fields must parse, and a price change must be confirmed. Otherwise the save
+            // stops before anything is changed; the new prices are set after the entry and exit
+            // dates are handled.
+            if (double.TryParse(TPrix1.Text, out double prix1) && double.TryParse(TPrix2.Text, out double prix2))
+            {
+                if (SelectedEnfant.Prix1 != prix1 || SelectedEnfant.Prix2 != prix2)
+                {
+                    // The confirmation is asked only for an existing child. A new child has no
+                    // presences to reprice yet.
+                    if (SelectedEnfant.EnfantId != 0)
+                    {
+
+                        var msgBox = MessageBox.Show("Les PFP ont changé, toutes les présences de ce mois et des mois futurs vont être mises à jour avec ces prix. Voulez-vous continuer ?",
+                    "Question", MessageBoxButton.YesNo, MessageBoxImage.Warning);
+                        if (msgBox == MessageBoxResult.No)
+                        {
+                            // On No, the boxes are restored to the stored prices and the save is
+                            // abandoned.
+                            TPrix1.Text = SelectedEnfant.Prix1.ToString();
+                            TPrix2.Text = SelectedEnfant.Prix2.ToString();
+                            return;
+
+                        }
+                        else
+                        {
+                            priceChanged = true;
+                            // DatePFPModified records the day the prices changed.
+                            SelectedEnfant.DatePFPModified = DateTime.Today;
+                        }
+                    }
+                }
+            }
+            else
+            {
+                MessageBox.Show("Veuillez entrer des montants correctes !", "Crèche Exemple", MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
+            }      
+
             SelectedEnfant.Nom = TNom.Text;
             SelectedEnfant.Prenom = TPrenom.Text;
             SelectedEnfant.Adresse = TRue.Text;
@@ -410,49 +459,8 @@ namespace DRARELIA
             SelectedEnfant.DateSortie = DatePickerSortie.SelectedDate.Value;
             SelectedEnfant.DateDeNaissance = DatePickerNaissance.SelectedDate.Value;
 
-            // CHECK PRICE UPDATE
-            bool priceChanged = false;
-            bool datePFPModified = false;
-
-            // Both PFP fields must parse. Otherwise the save stops before parents, schedule and
-            // SaveChanges are reached.
-            if (double.TryParse(TPrix1.Text, out double prix1) && double.TryParse(TPrix2.Text, out double prix2))
-            {
-                if (SelectedEnfant.Prix1 != prix1 || SelectedEnfant.Prix2 != prix2)
-                {
-                    // The confirmation is asked only for an existing child. A new child has no
-                    // presences to reprice yet.
-                    if (SelectedEnfant.EnfantId != 0)
-                    {
-
-                        var msgBox = MessageBox.Show("Les PFP ont changé, toutes les présences de ce mois et des mois futurs vont être mises à jour avec ces prix. Voulez-vous continuer ?",
-                    "Question", MessageBoxButton.YesNo, MessageBoxImage.Warning);
-                        if (msgBox == MessageBoxResult.No)
-                        {
-                            // On No, the boxes are restored to the stored prices and the save is
-                            // abandoned.
-                            TPrix1.Text = SelectedEnfant.Prix1.ToString();
-                            TPrix2.Text = SelectedEnfant.Prix2.ToString();
-                            return;
-
-                        }
-                        else
-                        {
-                            priceChanged = true;
-                            // DatePFPModified records the day the prices changed.
-                            SelectedEnfant.DatePFPModified = DateTime.Today;
-                        }
-                    }
-                }
-
-                SelectedEnfant.Prix1 = prix1;
-                SelectedEnfant.Prix2 = prix2;
-            }
-            else
-            {
-                MessageBox.Show("Veuillez entrer des montants correctes !", "Crèche Exemple", MessageBoxButton.OK, MessageBoxImage.Error);
-                return;
-            }      
+            SelectedEnfant.Prix1 = prix1;
+            SelectedEnfant.Prix2 = prix2;
             SelectedParents.NomPere = TNomPapa.Text;
             SelectedParents.PrenomPere = TPrenomPapa.Text;
             SelectedParents.NomMere = TNomMaman.Text;
@@ -692,10 +700,10 @@ namespace DRARELIA
 
         private void DatePickerNaissance_SelectedDateChanged(object sender, SelectionChangedEventArgs e)
         {
-            // A default exit date is proposed only when none is set and the birth date is not
-            // today, which is the placeholder for a new child. The default is birth plus 30
+            // A default exit date is proposed only when none is set and the birth date is set and
+            // not today, which is the placeholder for a new child. The default is birth plus 30
             // months, e.g. 01/03/2021 gives 01/09/2023.
-            if(DatePickerSortie.SelectedDate == default(DateTime) && DatePickerNaissance.SelectedDate != DateTime.Today)
+            if(DatePickerSortie.SelectedDate == default(DateTime) && DatePickerNaissance.SelectedDate != null && DatePickerNaissance.SelectedDate != DateTime.Today)
             {
                 DatePickerSortie.SelectedDate = DatePickerNaissance.SelectedDate.Value.AddMonths(30);
             }   

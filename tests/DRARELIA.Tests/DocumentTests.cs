@@ -16,8 +16,9 @@ namespace DRARELIA.Tests
     {
         public DocumentTests()
         {
-            // The program starts from its output folder, where the templates are copied.
-            Environment.CurrentDirectory = AppContext.BaseDirectory;
+            // A save dialog may leave the working directory elsewhere: the templates are read from
+            // the program's own folder.
+            Environment.CurrentDirectory = TestDatabase.Folder;
             CultureInfo.CurrentCulture = new CultureInfo("fr-BE");
         }
 

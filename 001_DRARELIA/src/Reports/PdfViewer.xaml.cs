@@ -50,7 +50,7 @@ namespace DRARELIA.Reports
                 {
                     try
                     {
-                        var message = new MimeMessage();
+                        using var message = new MimeMessage();
 
                         message.From.Add(new MailboxAddress(Properties.Settings.Default.Expediteur, Properties.Settings.Default.AdresseMail));
                         // The father's address is added before the mother's, so with two addresses
@@ -71,10 +71,9 @@ namespace DRARELIA.Reports
                         {
                             TextBody = Properties.Settings.Default.MailContent
                         };
-                        // The logo path depends on the current working directory, not the
-                        // executable location; if the process starts elsewhere the file is missing
-                        // and the whole send falls into the catch.
-                        builder.Attachments.Add(Environment.CurrentDirectory.ToString() + "/Reports/logo.png");
+                        // The logo is read beside the program, whatever the working directory is
+                        // after a save dialog.
+                        builder.Attachments.Add(AppContext.BaseDirectory + "Reports/logo.png");
 
                         // The PDF is attached as a generic octet-stream named Facture.pdf
                         // regardless of the source file name, so parents always receive the same

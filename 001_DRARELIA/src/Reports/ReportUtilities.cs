@@ -39,7 +39,7 @@ namespace DRARELIA.Reports
             double totalJC = nbreJC * amountJC;
             double totalDemi = nbreDemi * amountDemi;
             //Load the html base
-            string toLoad = File.ReadAllText(Environment.CurrentDirectory.ToString() + "/Reports/Invoice.html");
+            string toLoad = File.ReadAllText(AppContext.BaseDirectory + "Reports/Invoice.html");
             //Fills it with the information
             toLoad = toLoad.Replace("#MOIS#", date.ToString("MMMM yyyy").ToUpper());
             toLoad = toLoad.Replace("#NAME#", enfant.Nom + " " + enfant.Prenom);
@@ -637,7 +637,7 @@ namespace DRARELIA.Reports
         public static bool CreateContrat(SQLiteDatabaseContext context, Enfant enfant, string filename)
         {
             // Copy the base file template to the new location with the good name
-            File.Copy(Environment.CurrentDirectory.ToString() + "/Reports/Contrat.docx", filename,true);
+            File.Copy(AppContext.BaseDirectory + "Reports/Contrat.docx", filename,true);
             // Call the FindAndReplace function and put all the child information inside the file
             FindAndReplace.FlatDocument doc1 = new FindAndReplace.FlatDocument(filename);
             doc1.FindAndReplace("#NOM#", enfant.Nom == "" ? " " : enfant.Nom);
