@@ -23,6 +23,11 @@ namespace DRARELIA.Tests
             Assert.Equal(new[] { "Présent" }, Names(Enfant.ListEnfantsActifs(context, Date)));
             Assert.Equal(new[] { "Futur", "Présent" }, Names(Enfant.ListEnfantsActifsAndFutures(context, Date)));
             Assert.Equal(new[] { "Passé" }, Names(Enfant.ListEnfantsInactifs(context, Date)));
+            // The sorted lists order by each child's group; these children have none.
+            Assert.Equal(new[] { "Futur", "Passé", "Présent" }, Names(Enfant.ListEnfants(context, true)));
+            Assert.Equal(new[] { "Présent" }, Names(Enfant.ListEnfantsActifs(context, Date, Date, true)));
+            Assert.Equal(new[] { "Passé", "Présent" }, Names(Enfant.ListReportAnnuelEnfantsActifs(context, new DateTime(2026, 6, 1), Date, true)));
+            Assert.Equal(new[] { "Passé", "Présent" }, Names(Enfant.ListEnfantsReportActifs(context, Date, true)));
         }
 
         [Fact]
@@ -100,9 +105,7 @@ namespace DRARELIA.Tests
 
             Assert.Equal(new[] { "En cours", "Ouvert" }, GroupeItem.ListGroupeItemsActifs(context, Date).Select(x => x.Nom));
             Assert.Equal(new[] { "A venir", "En cours", "Ouvert" }, GroupeItem.ListGroupeItemsActifsAndFutures(context, Date).Select(x => x.Nom));
-            List<string> inactifs = GroupeItem.ListGroupeItemsInactifs(context, Date).Select(x => x.Nom).ToList();
-            Assert.Contains("Fini", inactifs);
-            Assert.DoesNotContain("En cours", inactifs);
+            Assert.Equal(new[] { "Fini" }, GroupeItem.ListGroupeItemsInactifs(context, Date).Select(x => x.Nom));
         }
     }
 }

@@ -57,6 +57,11 @@ namespace DRARELIA.Tests
             using SQLiteDatabaseContext context = Create();
             Enfant emma = EmmaInMarch(context);
             Enfant leo = AddEnfant(context, "Léo", March, new DateTime(2027, 6, 30), "0,5", "0,5", "0,5", "0,5", "0,5");
+            // Léo's month has no row on Tuesday the 10th, and his half day goes from 18 to 20 on the 23rd.
+            List<Presence> leoMonth = CreateMonth(context, leo, March);
+            context.Presences.Remove(leoMonth.Single(x => x.Jour.Day == 10));
+            foreach (Presence p in leoMonth.Where(x => x.Jour.Day >= 23 && x.Prix > 0)) p.Prix = 20;
+            context.SaveChanges();
             List<TypePresence> types = context.TypePresences.ToList();
 
             ReportPresencesMonthlyRow row = new ReportPresencesMonthlyRow(context, emma, March, MarchEnd, types);
@@ -65,13 +70,13 @@ namespace DRARELIA.Tests
 
             Assert.Equal("Emma D.", row.NomEnfant);
             Assert.Equal((" ", "1", "0,5", "AI", "CC"), (row.PresenceDay1, row.PresenceDay4, row.PresenceDay10, row.PresenceDay11, row.PresenceDay13));
-            Assert.Equal((10, 30d, 300d), (row.TotalJC, row.AmountJC, row.TotalAmountJC));
+            Assert.Equal((10, 30d, 291d), (row.TotalJC, row.AmountJC, row.TotalAmountJC));
             Assert.Equal((3, 18d, 54d), (row.TotalDemi, row.AmountDemi, row.TotalAmountDemi));
-            Assert.Equal(354, row.TotalAmount);
-            Assert.Equal((20, 360d), (leoRow.TotalDemi, leoRow.TotalAmount));
+            Assert.Equal(345, row.TotalAmount);
+            Assert.Equal((" ", "0,5", "0,5", 19, 356d), (leoRow.PresenceDay10, leoRow.PresenceDay11, leoRow.PresenceDay31, leoRow.TotalDemi, leoRow.TotalAmount));
 
             Assert.Equal(("2", "2", "0", "0"), (totals.PresenceDay4, totals.PresenceDay11, totals.PresenceDay13, totals.PresenceDay14));
-            Assert.Equal((10, 23), (totals.TotalJC, totals.TotalDemi));
+            Assert.Equal((10, 22), (totals.TotalJC, totals.TotalDemi));
         }
 
         [Fact]

@@ -99,7 +99,7 @@ namespace DRARELIA.Tests
                 Type(" - ", " ", false, 0), Type("Journée", "1", true, 0), Type("Demi-journée", "0,5", true, 1),
                 Type("Certificat", "CM", false, 0), Type("Maladie", "M", false, 0), Type("Injustifié", "AI", true, 0),
                 Type("Congé Enfant", "CE", false, 0), Type("Congé Crèche", "CC", false, 0),
-                Type("Fami non payante", "F", false, 0), Type("Fami Payante", "FP", true, 0)
+                Type("Fami non payante", "F", false, 0), Type("Fami Payante", "FP", true, 1)
             };
         }
     }

@@ -367,8 +367,8 @@ namespace DRARELIA.Model
 
                 foreach (Enfant tmpEnfant in tmp)
                 {
-                    // When GroupeFk is 0, GroupeItem stays unset and the sort below reads its
-                    // DateFin. Callers need every child to have a group.
+                    // When GroupeFk is 0, GroupeItem stays unset and the sort below takes the
+                    // default DateFin for that child, as for a missing group.
                     if (tmpEnfant.GroupeFk > 0)
                     {
                         if (context.GroupeItems.Any(x => x.GroupeItemId == tmpEnfant.GroupeFk))
@@ -385,7 +385,7 @@ namespace DRARELIA.Model
                     }
                 }
                 // Unlike ListEnfantsActifs, this sorts by group DateFin in ascending order.
-                return tmp.OrderBy(x => x.GroupeItem.DateFin).ThenBy(x => x.NumOrdre).ToList();
+                return tmp.OrderBy(x => x.GroupeItem?.DateFin ?? new DateTime()).ThenBy(x => x.NumOrdre).ToList();
             }
             else
             {
@@ -422,7 +422,7 @@ namespace DRARELIA.Model
                         }
                     }
                 }
-                return tmp.OrderBy(x => x.GroupeItem.DateFin).ThenBy(x => x.NumOrdre).ToList();
+                return tmp.OrderBy(x => x.GroupeItem?.DateFin ?? new DateTime()).ThenBy(x => x.NumOrdre).ToList();
             }
             else
             {
@@ -460,7 +460,7 @@ namespace DRARELIA.Model
                         }
                     }
                 }
-                return tmp.OrderBy(x => x.GroupeItem.DateFin).ThenBy(x => x.NumOrdre).ToList();
+                return tmp.OrderBy(x => x.GroupeItem?.DateFin ?? new DateTime()).ThenBy(x => x.NumOrdre).ToList();
             }
             else
             {
@@ -482,12 +482,12 @@ namespace DRARELIA.Model
                 {
                     if (tmpEnfant.GroupeFk > 0)
                     {
-                        // First() requires the group row to exist, since there is no placeholder
-                        // here.
-                        tmpEnfant.GroupeItem = context.GroupeItems.Where(x => x.GroupeItemId == tmpEnfant.GroupeFk).First();
+                        // A missing group row leaves GroupeItem unset, as GroupeFk 0 does, and the
+                        // sort then takes the default DateFin.
+                        tmpEnfant.GroupeItem = context.GroupeItems.Where(x => x.GroupeItemId == tmpEnfant.GroupeFk).FirstOrDefault();
                     }
                 }
-                return tmp.OrderByDescending(x => x.GroupeItem.DateFin).ThenBy(x => x.NumOrdre).ToList();
+                return tmp.OrderByDescending(x => x.GroupeItem?.DateFin ?? new DateTime()).ThenBy(x => x.NumOrdre).ToList();
             }
             else
             {

@@ -34,8 +34,8 @@ namespace DRARELIA.Model
         public static List<GroupeItem> ListGroupeItemsInactifs(SQLiteDatabaseContext context, DateTime DateStop)
         {
             // Open-ended items keep DateFin at DateTime.MinValue, which is always earlier, so they
-            // count as inactive here as well.
-            return new List<GroupeItem>(context.GroupeItems.Where(x => x.DateFin < DateStop).OrderByDescending(x => x.SousGroupeFk));
+            // are left out here: they are active or upcoming.
+            return new List<GroupeItem>(context.GroupeItems.Where(x => x.DateFin < DateStop && x.DateFin != new DateTime()).OrderByDescending(x => x.SousGroupeFk));
         }
     }
 }

@@ -10,12 +10,13 @@ namespace DRARELIA.Model
     public class Presence
     {
         /// <summary>
-        /// Opens its own context and loads every presence type for each instance, including
-        /// instances that EF materialises from queries.
+        /// Opens its own context, disposed at once, and loads every presence type for each
+        /// instance, including instances that EF materialises from queries.
         /// </summary>
         public Presence()
         {
-            AllTypes = new SQLiteDatabaseContext().TypePresences.ToList();
+            using (SQLiteDatabaseContext context = new SQLiteDatabaseContext())
+                AllTypes = context.TypePresences.ToList();
         }
        
 

@@ -58,7 +58,8 @@ namespace DRARELIA.Model
             var tp3 = new TypePresence();
             tp3.Facturation = true;
             tp3.Nom = "Demi-journée";
-            // Only the half-day uses billing type 1; every other seeded type uses 0.
+            // The half-day and the paid familiarisation use billing type 1; every other seeded type
+            // uses 0.
             tp3.TypeFacturation = 1;
             tp3.Abbreviation = "0,5";
             tp3.Color = (Colors.White).ToString();
@@ -117,7 +118,7 @@ namespace DRARELIA.Model
             var tp12 = new TypePresence();
             tp12.Facturation = true;
             tp12.Nom = "Fami Payante";
-            tp12.TypeFacturation = 0;
+            tp12.TypeFacturation = 1;
             tp12.Abbreviation = "FP";
             tp12.Color = (Colors.DeepPink).ToString();
             list.Add(tp12);

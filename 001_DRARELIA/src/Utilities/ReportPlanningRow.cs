@@ -186,7 +186,7 @@ namespace DRARELIA.Utilities {
 
             PrenomEnfant = "";
             NomEnfant = "";
-            DateNaissance = "";
+            DateNaissance = type == 0 ? "Total Matin" : "Total Après-midi";
 
             foreach (var groupe in groupes) {
                 // All children are loaded into memory first because IsActif cannot be translated
@@ -195,8 +195,8 @@ namespace DRARELIA.Utilities {
                 foreach (var enfant in enfants) {
                     var horaire = DbContext.Horaires.Find(enfant.HoraireFk);
                     if (type == 0) {
-                        // The label is set inside the loop, so groups without active children
-                        // leave DateNaissance empty.
+                        // The label is set before the loop as well, so groups without active
+                        // children still show it.
                         DateNaissance = "Total Matin";
                         if (DbContext.TypePresences.Find(horaire.Presence1Fk).TypePresenceId == typeJC.TypePresenceId
                             || DbContext.TypePresences.Find(horaire.Presence1Fk).TypePresenceId == typeDemi.TypePresenceId) {

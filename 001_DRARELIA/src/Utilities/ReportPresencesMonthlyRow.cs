@@ -112,10 +112,9 @@ namespace DRARELIA.Utilities
                 // means 28 to 31 days are filled whatever range was queried.
                 for (int allDays = 1; allDays <= DateTime.DaysInMonth(dateStart.Year, dateStart.Month); allDays++)
                 {
-                    // Days before the child's first stored presence are shown with the blank type.
-                    // presences must hold at least one row here, because First() on an empty list
-                    // throws.
-                    if (allDays < presences.First().Jour.Day)
+                    // Days with no stored presence, before the first one, in a gap or after the
+                    // last one, are shown with the blank type.
+                    if (!presences.Any(x => x.Jour.Day == allDays))
                     {
                         // The types list must also contain a type whose abbreviation is a single
                         // space.
@@ -125,12 +124,9 @@ namespace DRARELIA.Utilities
                         continue;
                     }
 
-                    // Presences are indexed by position, not by date. Each day from the first
-                    // stored day onward must have exactly one row, in date order. i counts the
-                    // leading days that have no row, so day d maps to index d - 1 - i. For
-                    // example, if the first row is on the 4th, then i is 3 and day 4 reads index
-                    // 0.
-                    var tmpPresence = presences.ToArray()[allDays - 1 - i];
+                    // Each day reads the stored presence of that date. i counts the days that have
+                    // no row.
+                    var tmpPresence = presences.First(x => x.Jour.Day == allDays);
                     var type2 = types.First(x => x.TypePresenceId == tmpPresence.TypePresenceId);
                     SetDay(allDays, type2.Abbreviation);
                     AddAmount(type2, tmpPresence);
@@ -159,42 +155,47 @@ namespace DRARELIA.Utilities
             if (typePresence == TypePresenceJC)
             {
                 TotalJC += 1;
-                // The unit price is overwritten on each billed day, so the last billed day's price
-                // is the one used for the whole month. For example, 10 days at 40 then 1 day at 45
-                // gives a total of 11 × 45.
+                // The unit price shown is the last billed day's, while each day adds its own
+                // price to the total. For example, 10 days at 40 then 1 day at 45 show 45 and
+                // total 445.
                 AmountJC = presence.Prix;
+                TotalAmountJC += presence.Prix;
             }
             else if (typePresence == TypePresenceDemi)
             {
                 TotalDemi += 1;
                 AmountDemi = presence.Prix;
+                TotalAmountDemi += presence.Prix;
             }
             else if (typePresence == TypePresenceFamiP)
             {
                 TotalDemi += 1;
                 AmountDemi = presence.Prix;
+                TotalAmountDemi += presence.Prix;
             }
             else if (presence.IsJC(DbContext))
             {
                 TotalJC += 1;
                 AmountJC = presence.Prix;
+                TotalAmountJC += presence.Prix;
             }
             else
             {
                 TotalDemi += 1;
                 AmountDemi = presence.Prix;
+                TotalAmountDemi += presence.Prix;
             }
         }
 
         /// <summary>
-        /// Each category total is count × unit price, rounded to 2 places, and TotalAmount is their
-        /// rounded sum. For example, 3 half days at 12.5 give 37.5, and 10 full days at 40 give
-        /// 400, so the total is 437.5.
+        /// Each category total is the sum of its days' prices, rounded to 2 places, and TotalAmount
+        /// is their rounded sum. For example, 3 half days at 12.5 give 37.5, and 10 full days at 40
+        /// give 400, so the total is 437.5.
         /// </summary>
         private void ComputeAmounts()
         {
-            TotalAmountDemi = Math.Round(TotalDemi * AmountDemi, 2);
-            TotalAmountJC = Math.Round(TotalJC * AmountJC, 2);
+            TotalAmountDemi = Math.Round(TotalAmountDemi, 2);
+            TotalAmountJC = Math.Round(TotalAmountJC, 2);
             TotalAmount = Math.Round(TotalAmountDemi + TotalAmountJC, 2);
         }
 

@@ -21,9 +21,9 @@ namespace DRARELIA.Model
         [NotMapped]
         public string NomVaccin { get; set; }
         /// <summary>
-        /// False once DateEffectivee is reached. Before that, the day count from
-        /// IsNotFinishedAndLate is negative and is compared with NbreMois times 30. Vaccin must be
-        /// loaded, or this throws.
+        /// False once DateEffectivee is reached. Before that, the days left, the negated count from
+        /// IsNotFinishedAndLate, are compared with NbreMois times 30. Vaccin must be loaded, or
+        /// this throws.
         /// </summary>
         public bool IsNotFinished
         {
@@ -36,7 +36,7 @@ namespace DRARELIA.Model
                 }
                 else
                 {
-                    return ( IsNotFinishedAndLate() < Vaccin.NbreMois * 30);
+                    return ( -IsNotFinishedAndLate() < Vaccin.NbreMois * 30);
                 }
 
             }
@@ -85,7 +85,7 @@ namespace DRARELIA.Model
             }
             else
             {
-                int IsNotFinishedAndLate = this.IsNotFinishedAndLate() ;
+                int IsNotFinishedAndLate = -this.IsNotFinishedAndLate() ;
                 if (IsNotFinishedAndLate < Vaccin.NbreMois* 30)
                 {
 

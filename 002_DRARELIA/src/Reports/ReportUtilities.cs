@@ -204,22 +204,22 @@ namespace DRARELIA.Reports
 
                             for (int i = 0; i < weeksWithPresences.Length; i++)
                             {
-                                int jc = 0, fami = 0, djc = 0;
+                                int jc = 0, fami = 0, djc = 0, famiDemi = 0;
                                 foreach (Presence p in weeksWithPresences[i])
                                 {
                                     if (p.TypePresence.Jour_type == 1) jc++;
                                     if (p.TypePresence.Jour_type == 0.5) djc++;
-                                    // A hidden presence type counts in fami and is deducted from
-                                    // both full-day and half-day amounts, whatever its own day
-                                    // type.
-                                    if (p.TypePresence.Visible == false) fami++;
+                                    // A hidden presence type is deducted from the amount of its
+                                    // own day type: full days in fami, half days in famiDemi.
+                                    if (p.TypePresence.Visible == false && p.TypePresence.Jour_type == 1) fami++;
+                                    if (p.TypePresence.Visible == false && p.TypePresence.Jour_type == 0.5) famiDemi++;
                                 }
                                 nbrejc += jc;
                                 nbredjc += djc;
                                 sommejc += (jc - fami) * DRARELIA.Model.Utilities.CalculatePriceForEnfant(enfant);
                                 // Half days are billed at half the child's price: 4 half days at a
                                 // price of 20 give 40.
-                                sommedjc += (djc - fami) * DRARELIA.Model.Utilities.CalculatePriceForEnfant(enfant) / 2;
+                                sommedjc += (djc - famiDemi) * DRARELIA.Model.Utilities.CalculatePriceForEnfant(enfant) / 2;
                             }
                         }
                     }
