@@ -107,26 +107,22 @@ namespace DRARELIA.Utilities
                 }
                 //Name of the child
                 NomEnfant = enfant.Prenom + " " + enfant.Nom.Substring(0, 1) + ".";
-                int i = 0;
                 // The column count comes from the month of dateStart, not from dateStop. This
                 // means 28 to 31 days are filled whatever range was queried.
                 for (int allDays = 1; allDays <= DateTime.DaysInMonth(dateStart.Year, dateStart.Month); allDays++)
                 {
-                    // Days with no stored presence, before the first one, in a gap or after the
-                    // last one, are shown with the blank type.
-                    if (!presences.Any(x => x.Jour.Day == allDays))
+                    // Each day reads the stored presence of that date. Days with none, before the
+                    // first one, in a gap or after the last one, are shown with the blank type.
+                    var tmpPresence = presences.FirstOrDefault(x => x.Jour.Day == allDays);
+                    if (tmpPresence == null)
                     {
                         // The types list must also contain a type whose abbreviation is a single
                         // space.
                         var type = types.First(x => x.Abbreviation == " ");
                         SetDay(allDays, type.Abbreviation);
-                        i++;
                         continue;
                     }
 
-                    // Each day reads the stored presence of that date. i counts the days that have
-                    // no row.
-                    var tmpPresence = presences.First(x => x.Jour.Day == allDays);
                     var type2 = types.First(x => x.TypePresenceId == tmpPresence.TypePresenceId);
                     SetDay(allDays, type2.Abbreviation);
                     AddAmount(type2, tmpPresence);
