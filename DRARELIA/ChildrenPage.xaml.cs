@@ -281,7 +281,7 @@ namespace DRARELIA
 
             // CHECK PRICE UPDATE
             bool priceChanged = false;
-            bool datePFPModified = false;
+            bool horaireChanged = false;
 
             // Both PFP fields must parse, and a price change must be confirmed. Otherwise the save
             // stops before anything is changed; the new prices are set after the entry and exit
@@ -486,7 +486,7 @@ namespace DRARELIA
                     SelectedHoraire.Presence4Fk != ((TypePresence)PresenceJeudi.SelectedItem).TypePresenceId ||
                     SelectedHoraire.Presence5Fk != ((TypePresence)PresenceVendredi.SelectedItem).TypePresenceId)
                 {
-                    datePFPModified = true;
+                    horaireChanged = true;
                 }
             }
 
@@ -549,7 +549,7 @@ namespace DRARELIA
             }
             else
             {
-                if(datePFPModified || priceChanged)
+                if(horaireChanged || priceChanged)
                 {
                     var currentDate = DateTime.Today;
                     // Recalculation covers the first day of the current month up to five years
@@ -562,11 +562,11 @@ namespace DRARELIA
                     {
                         if(elem.Jour >= firstDate && ( elem.Jour.DayOfWeek != DayOfWeek.Saturday && elem.Jour.DayOfWeek != DayOfWeek.Sunday))
                         {
-                            if (priceChanged && datePFPModified)
+                            if (priceChanged && horaireChanged)
                             {
                                 elem.UpdateTypeAndPrix(DbContext, false);
                             }
-                            else if (datePFPModified)
+                            else if (horaireChanged)
                             {
                                 elem.UpdateTypeAndPrix(DbContext, false);
                             }

@@ -228,10 +228,10 @@ namespace DRARELIA
             }
             // The two summary rows are built from the full ListEnfants, not only the active
             // children, and are added after the child rows so they sit at the bottom.
-            var mselect = new ReportPlanningRow(DbContext, ListEnfants, 0, DateTime.Today);
-            var mtotal = new ReportPlanningRow(DbContext, ListEnfants, 1, DateTime.Today);
-            planningDataGrid.Items.Add(mselect);
-            planningDataGrid.Items.Add(mtotal);
+            var totalMatin = new ReportPlanningRow(DbContext, ListEnfants, 0, DateTime.Today);
+            var totalApresMidi = new ReportPlanningRow(DbContext, ListEnfants, 1, DateTime.Today);
+            planningDataGrid.Items.Add(totalMatin);
+            planningDataGrid.Items.Add(totalApresMidi);
         }
         /// <summary>
         /// Columns bind by name to ReportPlanningRow properties: first name, last name, birth date,

@@ -55,8 +55,8 @@ namespace DRARELIA
             if (e.ProgressPercentage == 100) 
             {
                 // Open new window
-                DashboardWindow graineDash = new DashboardWindow();
-                graineDash.Show();
+                DashboardWindow dashboard = new DashboardWindow();
+                dashboard.Show();
 
                 // Close current window
                 Close();                

@@ -320,19 +320,19 @@ namespace DRARELIA
                     // the invoice counts 5.
                     nbdemi += 1;
                 }
-                int jccf = 0;
-                int abs = 0;
+                int nbreAIJC = 0;
+                int nbreAIDemi = 0;
                 // Unjustified absences are split in two: those where IsJC is true are counted in
-                // jccf, all others in abs.
+                // nbreAIJC, all others in nbreAIDemi.
                 foreach (Presence p in this.childPresences.Where(x => x.TypePresenceId == TypePresenceAbs.TypePresenceId))
                 {
                     if (p.IsJC(this.DbContext))
                     {
-                        jccf += 1;
+                        nbreAIJC += 1;
                     }
                     else
                     {
-                        abs += 1;
+                        nbreAIDemi += 1;
                     }
                 }
 
@@ -345,8 +345,8 @@ namespace DRARELIA
                     prixjc,
                     nbdemi,
                     prixdemi,
-                    jccf,
-                    abs
+                    nbreAIJC,
+                    nbreAIDemi
                     );
 
                 //save dossier and create invoice with the child name and month

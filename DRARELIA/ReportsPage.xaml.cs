@@ -954,8 +954,9 @@ namespace DRARELIA
         }
 
         /// <summary>
-        /// For each selected group it adds a title row, one row per active child, then a total row,
-        /// an amount row and a blank row. It ends with grand totals over all the selected groups.
+        /// For each selected group it adds a title row, one row per active child, then a morning
+        /// total, an afternoon total and a blank row. It ends with grand totals over all the
+        /// selected groups.
         /// </summary>
         private void CreatePlannings()
         {
@@ -977,15 +978,15 @@ namespace DRARELIA
                     reportDataGrid.Items.Add(row);
                 }
 
-                // The 0 and 1 arguments select the total row and the amount row. A group with no
+                // The 0 and 1 arguments select the morning and the afternoon total. A group with no
                 // active child gets neither, and it gets no blank separator either.
                 if(ListEnfantsTmp.Count > 0)
                 {
-                    ReportPlanningRow TotalRow = new ReportPlanningRow(DbContext, ListEnfantsTmp, 0, reportsCalendar.DisplayDate);
-                    ReportPlanningRow AmountRow = new ReportPlanningRow(DbContext, ListEnfantsTmp, 1, reportsCalendar.DisplayDate);
+                    ReportPlanningRow TotalMatinRow = new ReportPlanningRow(DbContext, ListEnfantsTmp, 0, reportsCalendar.DisplayDate);
+                    ReportPlanningRow TotalApresMidiRow = new ReportPlanningRow(DbContext, ListEnfantsTmp, 1, reportsCalendar.DisplayDate);
 
-                    reportDataGrid.Items.Add(TotalRow);
-                    reportDataGrid.Items.Add(AmountRow);
+                    reportDataGrid.Items.Add(TotalMatinRow);
+                    reportDataGrid.Items.Add(TotalApresMidiRow);
                     reportDataGrid.Items.Add(new ReportPlanningRow());
                 }
             }
@@ -993,18 +994,18 @@ namespace DRARELIA
             // When no group is selected, the grid holds only its column headers.
             if(ListSelectedGroupes.Count > 0)
             {
-                ReportPlanningRow TotalRow = new ReportPlanningRow(DbContext, ListSelectedGroupes, 0, reportsCalendar.DisplayDate);
-                ReportPlanningRow AmountRow = new ReportPlanningRow(DbContext, ListSelectedGroupes, 1, reportsCalendar.DisplayDate);
+                ReportPlanningRow TotalMatinRow = new ReportPlanningRow(DbContext, ListSelectedGroupes, 0, reportsCalendar.DisplayDate);
+                ReportPlanningRow TotalApresMidiRow = new ReportPlanningRow(DbContext, ListSelectedGroupes, 1, reportsCalendar.DisplayDate);
 
-                reportDataGrid.Items.Add(TotalRow);
-                reportDataGrid.Items.Add(AmountRow);
+                reportDataGrid.Items.Add(TotalMatinRow);
+                reportDataGrid.Items.Add(TotalApresMidiRow);
             }
         }
 
         private void CreateColumnsHeaders()
         {
             // 60 is the shared width of each weekday column.
-            int MonthLength = 60;
+            int DayColumnWidth = 60;
 
             reportDataGrid.Columns.Clear();
             DataGridTextColumn tmpColumn1 = new DataGridTextColumn();
@@ -1026,31 +1027,31 @@ namespace DRARELIA
 
             DataGridTextColumn tmpColumn4 = new DataGridTextColumn();
             tmpColumn4.Header = "Lundi";
-            tmpColumn4.Width = MonthLength;
+            tmpColumn4.Width = DayColumnWidth;
             tmpColumn4.Binding = new System.Windows.Data.Binding("Lundi");
             reportDataGrid.Columns.Add(tmpColumn4);
 
             DataGridTextColumn tmpColumn5 = new DataGridTextColumn();
             tmpColumn5.Header = "Mardi";
-            tmpColumn5.Width = MonthLength;
+            tmpColumn5.Width = DayColumnWidth;
             tmpColumn5.Binding = new System.Windows.Data.Binding("Mardi");
             reportDataGrid.Columns.Add(tmpColumn5);
 
             DataGridTextColumn tmpColumn6 = new DataGridTextColumn();
             tmpColumn6.Header = "Mercredi";
-            tmpColumn6.Width = MonthLength;
+            tmpColumn6.Width = DayColumnWidth;
             tmpColumn6.Binding = new System.Windows.Data.Binding("Mercredi");
             reportDataGrid.Columns.Add(tmpColumn6);
 
             DataGridTextColumn tmpColumn7 = new DataGridTextColumn();
             tmpColumn7.Header = "Jeudi";
-            tmpColumn7.Width = MonthLength;
+            tmpColumn7.Width = DayColumnWidth;
             tmpColumn7.Binding = new System.Windows.Data.Binding("Jeudi");
             reportDataGrid.Columns.Add(tmpColumn7);
 
             DataGridTextColumn tmpColumn8 = new DataGridTextColumn();
             tmpColumn8.Header = "Vendredi";
-            tmpColumn8.Width = MonthLength;
+            tmpColumn8.Width = DayColumnWidth;
             tmpColumn8.Binding = new System.Windows.Data.Binding("Vendredi");
             reportDataGrid.Columns.Add(tmpColumn8);
 

@@ -31,8 +31,8 @@ namespace DRARELIA.Model
         /// </summary>
         protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder)
         {
-            string connectionString = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData); ;
-            optionsBuilder.UseSqlite("Data Source=" + connectionString + "/DRARELIA.sqlite");
+            string appDataFolder = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData); ;
+            optionsBuilder.UseSqlite("Data Source=" + appDataFolder + "/DRARELIA.sqlite");
 
             base.OnConfiguring(optionsBuilder);
         }
@@ -149,13 +149,13 @@ namespace DRARELIA.Model
         /// </summary>
         private void BackupDatabase()
         {
-            string connectionString = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData); ;
+            string appDataFolder = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData); ;
 
-            string target = connectionString + "\\" + DateTime.Today.ToString("yyMMdd") + "-DRARELIA.sqlite";
+            string target = appDataFolder + "\\" + DateTime.Today.ToString("yyMMdd") + "-DRARELIA.sqlite";
 
             if (!System.IO.File.Exists(target))
             {
-                System.IO.File.Copy(connectionString + "\\DRARELIA.sqlite", connectionString + "\\" + DateTime.Today.ToString("yyMMdd") + "-DRARELIA.sqlite");
+                System.IO.File.Copy(appDataFolder + "\\DRARELIA.sqlite", appDataFolder + "\\" + DateTime.Today.ToString("yyMMdd") + "-DRARELIA.sqlite");
             }
         }
 

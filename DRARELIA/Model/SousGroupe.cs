@@ -22,23 +22,23 @@ namespace DRARELIA.Model
         {
             List<SousGroupe> mandatories = new List<SousGroupe>();
 
-            SousGroupe cajou = new SousGroupe();
-            cajou.Nom = "NID 1";
-            cajou.GroupeFk = groupes.First(x => x.Nom == "NID").GroupeId;
-            mandatories.Add(cajou);
-            SousGroupe framboise = new SousGroupe();
-            framboise.Nom = "NID 2";
-            framboise.GroupeFk = groupes.First(x => x.Nom == "NID").GroupeId;
-            mandatories.Add(framboise);
+            SousGroupe nid1 = new SousGroupe();
+            nid1.Nom = "NID 1";
+            nid1.GroupeFk = groupes.First(x => x.Nom == "NID").GroupeId;
+            mandatories.Add(nid1);
+            SousGroupe nid2 = new SousGroupe();
+            nid2.Nom = "NID 2";
+            nid2.GroupeFk = groupes.First(x => x.Nom == "NID").GroupeId;
+            mandatories.Add(nid2);
 
-            SousGroupe abricot = new SousGroupe();
-            abricot.Nom = "COLLINE 1";
-            abricot.GroupeFk = groupes.First(x => x.Nom == "COLLINE").GroupeId;
-            mandatories.Add(abricot);
-            SousGroupe citron = new SousGroupe();
-            citron.Nom = "COLLINE 2";
-            citron.GroupeFk = groupes.First(x => x.Nom == "COLLINE").GroupeId;
-            mandatories.Add(citron);
+            SousGroupe colline1 = new SousGroupe();
+            colline1.Nom = "COLLINE 1";
+            colline1.GroupeFk = groupes.First(x => x.Nom == "COLLINE").GroupeId;
+            mandatories.Add(colline1);
+            SousGroupe colline2 = new SousGroupe();
+            colline2.Nom = "COLLINE 2";
+            colline2.GroupeFk = groupes.First(x => x.Nom == "COLLINE").GroupeId;
+            mandatories.Add(colline2);
 
             return mandatories;
 

@@ -101,8 +101,8 @@ namespace DRARELIA.Reports
                             // appear while the SMTP connection is already open; a slow interactive
                             // sign-in may outlast the server's idle timeout.
                             var authresult = await GetPublicClientOAuth2CredentialsAsync("SMTP", Properties.Settings.Default.AdresseMail);
-                            var oauth3 = new SaslMechanismOAuth2(authresult.Account.Username, authresult.AccessToken);
-                            await client.AuthenticateAsync(oauth3);
+                            var oauth2 = new SaslMechanismOAuth2(authresult.Account.Username, authresult.AccessToken);
+                            await client.AuthenticateAsync(oauth2);
 
                             await client.SendAsync(message);
                             await client.DisconnectAsync(true);

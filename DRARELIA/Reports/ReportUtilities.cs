@@ -34,8 +34,8 @@ namespace DRARELIA.Reports
 
             }
 
-            double amountJCAbsentJustifiee = amountJC * 0.7 * nbreAIJC;
-            double amountDemiAbsentJustifiee = amountDemi * 0.7 * nbreAIDemi;
+            double amountJCAbsentInjustifiee = amountJC * 0.7 * nbreAIJC;
+            double amountDemiAbsentInjustifiee = amountDemi * 0.7 * nbreAIDemi;
             double totalJC = nbreJC * amountJC;
             double totalDemi = nbreDemi * amountDemi;
             //Load the html base
@@ -44,28 +44,28 @@ namespace DRARELIA.Reports
             toLoad = toLoad.Replace("#MOIS#", date.ToString("MMMM yyyy").ToUpper());
             toLoad = toLoad.Replace("#NAME#", enfant.Nom + " " + enfant.Prenom);
             toLoad = toLoad.Replace("#NAISSANCE#", enfant.DateDeNaissance.ToString("dd/MM/yyyy"));
-            //Add the absence Justifiées in lines JC and Demi
-            if (amountJCAbsentJustifiee > 0d)
+            //Add the absence Injustifiées in lines JC and Demi
+            if (amountJCAbsentInjustifiee > 0d)
             {
                 toLoad = toLoad.Replace("#COUNTAIJC#", "Injustif. : " + nbreAIJC);
-                toLoad = toLoad.Replace("#MONTAIJC#", amountJCAbsentJustifiee.ToString("N2"));
+                toLoad = toLoad.Replace("#MONTAIJC#", amountJCAbsentInjustifiee.ToString("N2"));
             }
             else
             {
                 toLoad = toLoad.Replace("#COUNTAIJC#", "");
                 toLoad = toLoad.Replace("#MONTAIJC#", "");
             }
-            if (amountDemiAbsentJustifiee > 0d)
+            if (amountDemiAbsentInjustifiee > 0d)
             {
                 toLoad = toLoad.Replace("#COUNTAIDEMI#", "Injustif. : "+ nbreAIDemi);
-                toLoad = toLoad.Replace("#MONTAIDEMI#", amountDemiAbsentJustifiee.ToString("N2"));
+                toLoad = toLoad.Replace("#MONTAIDEMI#", amountDemiAbsentInjustifiee.ToString("N2"));
             }
             else
             {
                 toLoad = toLoad.Replace("#COUNTAIDEMI#", "");
                 toLoad = toLoad.Replace("#MONTAIDEMI#", "");
             }
-            if (amountJCAbsentJustifiee > 0d || amountDemiAbsentJustifiee > 0d)
+            if (amountJCAbsentInjustifiee > 0d || amountDemiAbsentInjustifiee > 0d)
             {
                 toLoad = toLoad.Replace("#HIDDEN#", "visible");
             }
@@ -80,7 +80,7 @@ namespace DRARELIA.Reports
             toLoad = toLoad.Replace("#COUNTDEMI#", nbreDemi.ToString());
             toLoad = toLoad.Replace("#MONTDEMI#", amountDemi.ToString("N2"));
             toLoad = toLoad.Replace("#TOTALDEMI#", totalDemi.ToString("N2"));
-            toLoad = toLoad.Replace("#GRANDTOTAL#", (totalJC + totalDemi + amountJCAbsentJustifiee + amountDemiAbsentJustifiee).ToString("N2"));
+            toLoad = toLoad.Replace("#GRANDTOTAL#", (totalJC + totalDemi + amountJCAbsentInjustifiee + amountDemiAbsentInjustifiee).ToString("N2"));
 
             toLoad = toLoad.Replace("#BANKACCOUNT#", Properties.Settings.Default.BankAccount);
             toLoad = toLoad.Replace("#RESPONSABLE#", Properties.Settings.Default.Responsable);
@@ -187,8 +187,8 @@ namespace DRARELIA.Reports
                     int nbreAIDemi = 0;
                     int nbreAIJC = 0;
 
-                    int motPfPnHbC = 0;
-                    int motPfPnHbD = 0;
+                    int nbreAbsJustJC = 0;
+                    int nbreAbsJustDemi = 0;
                     double PFP = 0;
                     //Calculate the PFP and the reduced PFP
                     if (nbreJC>0)
@@ -234,24 +234,24 @@ namespace DRARELIA.Reports
                     {
                         if (p.IsJC(context))
                         {
-                            motPfPnHbC ++;
+                            nbreAbsJustJC++;
                         }
                         else
                         {
-                            motPfPnHbD++;
+                            nbreAbsJustDemi++;
                         }
                     }
                     //Fill the array for the row if there is data
-                    if ((nbreDemi > 0) || (nbreAIDemi > 0) || (motPfPnHbD > 0) || (nbreJC > 0) || (nbreAIJC > 0) || (motPfPnHbC > 0))
+                    if ((nbreDemi > 0) || (nbreAIDemi > 0) || (nbreAbsJustDemi > 0) || (nbreJC > 0) || (nbreAIJC > 0) || (nbreAbsJustJC > 0))
                     {
                         if (dateStart.Year > 2022)
                         {
-                            detailsRows.Add(new object[] { enf.Nom, enf.Prenom, enf.DateDeNaissance.ToString("d", CultureInfo.CreateSpecificCulture("fr-FR")), nbreJC, nbreDemi, motPfPnHbC, motPfPnHbD, nbreAIJC, nbreAIDemi, PFP, enf.GetPrixReduit(dateStart), "", "", enf.GetVaccination() });
+                            detailsRows.Add(new object[] { enf.Nom, enf.Prenom, enf.DateDeNaissance.ToString("d", CultureInfo.CreateSpecificCulture("fr-FR")), nbreJC, nbreDemi, nbreAbsJustJC, nbreAbsJustDemi, nbreAIJC, nbreAIDemi, PFP, enf.GetPrixReduit(dateStart), "", "", enf.GetVaccination() });
 
                         }
                         else
                         {
-                            detailsRows.Add(new object[] { enf.Nom, enf.Prenom, enf.DateDeNaissance.ToString("d", CultureInfo.CreateSpecificCulture("fr-FR")), nbreJC, nbreDemi, motPfPnHbC, motPfPnHbD, nbreAIJC, nbreAIDemi, PFP, enf.GetPrixReduit(dateStart), "", enf.GetVaccination() });
+                            detailsRows.Add(new object[] { enf.Nom, enf.Prenom, enf.DateDeNaissance.ToString("d", CultureInfo.CreateSpecificCulture("fr-FR")), nbreJC, nbreDemi, nbreAbsJustJC, nbreAbsJustDemi, nbreAIJC, nbreAIDemi, PFP, enf.GetPrixReduit(dateStart), "", enf.GetVaccination() });
 
                         }
                     }

@@ -132,11 +132,8 @@ namespace DRARELIA.Utilities
             TypePresenceJC = DbContext.TypePresences.First(x => x.Abbreviation.Equals("1"));
             TypePresenceDemi = DbContext.TypePresences.First(x => x.Abbreviation.Equals("0,5"));
             TypePresenceAbs = DbContext.TypePresences.First(x => x.Abbreviation.Equals("AI"));
-            // The field named CM is matched to abbreviation "M" and the field named Maladie to
-            // "CM". Both are only ever used together in the justified-absence counts, so swapping
-            // them would change no total.
-            TypePresenceCM = DbContext.TypePresences.First(x => x.Abbreviation.Equals("M"));
-            TypePresenceMaladie = DbContext.TypePresences.First(x => x.Abbreviation.Equals("CM"));
+            TypePresenceCM = DbContext.TypePresences.First(x => x.Abbreviation.Equals("CM"));
+            TypePresenceMaladie = DbContext.TypePresences.First(x => x.Abbreviation.Equals("M"));
             TypePresenceFamiP = DbContext.TypePresences.First(x => x.Abbreviation.Equals("FP"));
             if (enfant != null)
             {
@@ -215,8 +212,8 @@ namespace DRARELIA.Utilities
             TypePresenceJC = DbContext.TypePresences.First(x => x.Abbreviation.Equals("1"));
             TypePresenceDemi = DbContext.TypePresences.First(x => x.Abbreviation.Equals("0,5"));
             TypePresenceAbs = DbContext.TypePresences.First(x => x.Abbreviation.Equals("AI"));
-            TypePresenceCM = DbContext.TypePresences.First(x => x.Abbreviation.Equals("M"));
-            TypePresenceMaladie = DbContext.TypePresences.First(x => x.Abbreviation.Equals("CM"));
+            TypePresenceCM = DbContext.TypePresences.First(x => x.Abbreviation.Equals("CM"));
+            TypePresenceMaladie = DbContext.TypePresences.First(x => x.Abbreviation.Equals("M"));
             TypePresenceFamiP = DbContext.TypePresences.First(x => x.Abbreviation.Equals("FP"));
             List<Presence> listPresences;
 

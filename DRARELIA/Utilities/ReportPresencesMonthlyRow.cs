@@ -109,22 +109,22 @@ namespace DRARELIA.Utilities
                 NomEnfant = enfant.Prenom + " " + enfant.Nom.Substring(0, 1) + ".";
                 // The column count comes from the month of dateStart, not from dateStop. This
                 // means 28 to 31 days are filled whatever range was queried.
-                for (int allDays = 1; allDays <= DateTime.DaysInMonth(dateStart.Year, dateStart.Month); allDays++)
+                for (int day = 1; day <= DateTime.DaysInMonth(dateStart.Year, dateStart.Month); day++)
                 {
                     // Each day reads the stored presence of that date. Days with none, before the
                     // first one, in a gap or after the last one, are shown with the blank type.
-                    var tmpPresence = presences.FirstOrDefault(x => x.Jour.Day == allDays);
+                    var tmpPresence = presences.FirstOrDefault(x => x.Jour.Day == day);
                     if (tmpPresence == null)
                     {
                         // The types list must also contain a type whose abbreviation is a single
                         // space.
                         var type = types.First(x => x.Abbreviation == " ");
-                        SetDay(allDays, type.Abbreviation);
+                        SetDay(day, type.Abbreviation);
                         continue;
                     }
 
                     var type2 = types.First(x => x.TypePresenceId == tmpPresence.TypePresenceId);
-                    SetDay(allDays, type2.Abbreviation);
+                    SetDay(day, type2.Abbreviation);
                     AddAmount(type2, tmpPresence);
                 }
 
