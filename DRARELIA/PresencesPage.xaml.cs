@@ -20,9 +20,6 @@ namespace DRARELIA
     {
 
         private readonly SQLiteDatabaseContext DbContext;
-#nullable enable
-        private Microsoft.EntityFrameworkCore.Storage.IDbContextTransaction? Transaction = null!;
-#nullable disable
         public Enfant SelectedEnfant = new Enfant();
         public List<Enfant> ListEnfants = new List<Enfant>();
         public List<Presence> childPresences = new List<Presence>();
@@ -92,8 +89,8 @@ namespace DRARELIA
                 // With no active child the list and selection are cleared, and the grid and
                 // summary are hidden until a month with children is picked.
                 this.presencesTable.ItemsSource = null;
-                this.childPresences = null!;
-                this.SelectedEnfant = null!;
+                this.childPresences = null;
+                this.SelectedEnfant = null;
                 this.presencesTable.Visibility = Visibility.Hidden;
                 this.summary.Visibility = Visibility.Hidden;
                 this.correction.Visibility = Visibility.Hidden;
@@ -215,7 +212,7 @@ namespace DRARELIA
         private void DataGridSelectionChanged(object sender, SelectedCellsChangedEventArgs e)
         {
             //SelectedEnfant becomes something when user clicks a row in the datagrid
-            if (!ReferenceEquals(this.listEnfants.SelectedItem, null))
+            if (this.listEnfants.SelectedItem != null)
             {
                 this.SelectedEnfant = (Enfant)this.listEnfants.SelectedItem;
                 this.FetchData();
@@ -226,12 +223,12 @@ namespace DRARELIA
         {
             // Rows are matched to presences by index, so the grid must show childPresences in the
             // same order and without sorting.
-            if (this.childPresences.Count > 0 && !ReferenceEquals(e.Row, null) && e.Row.GetIndex() < this.childPresences.Count)
+            if (this.childPresences.Count > 0 && e.Row != null && e.Row.GetIndex() < this.childPresences.Count)
             {
-                Presence? tmpPresence = this.childPresences[e.Row.GetIndex()];
+                Presence tmpPresence = this.childPresences[e.Row.GetIndex()];
                 if (tmpPresence != null)
                 {
-                    TypePresence? tmpType = this.ListTypes.Find(x => x.TypePresenceId == tmpPresence.TypePresenceId);
+                    TypePresence tmpType = this.ListTypes.Find(x => x.TypePresenceId == tmpPresence.TypePresenceId);
                     if (tmpType != null)
                     {
                         e.Row.Background = new SolidColorBrush(tmpType.GetColorFromHex());

@@ -164,7 +164,7 @@ namespace DRARELIA
                 DbContext.Update(vaccin);
                 DbContext.SaveChanges();
 
-                DataGridRow.GetRowContainingElement(sender as CheckBox).Background = new SolidColorBrush(Color.FromRgb(173, 255, 47));
+                DataGridRow.GetRowContainingElement(sender as CheckBox).Background = new SolidColorBrush(Colors.GreenYellow);
             }
         }
 

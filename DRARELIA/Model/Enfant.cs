@@ -310,7 +310,7 @@ namespace DRARELIA.Model
                 //Mise à jour des dates si le vaccin n'est pas marqué comme fait
                 if (vaccination.IsNotFinished && vaccination.NomVaccin != "Visite d'entrée")
                 {
-                    vaccination.DateEstimee = this.DateDeNaissance.AddMonths((int)vaccination.Vaccin.NbreMois);
+                    vaccination.DateEstimee = this.DateDeNaissance.AddMonths(vaccination.Vaccin.NbreMois);
                 }
             }
             Context.SaveChanges();

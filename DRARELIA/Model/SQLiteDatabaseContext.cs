@@ -31,7 +31,7 @@ namespace DRARELIA.Model
         /// </summary>
         protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder)
         {
-            string appDataFolder = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData); ;
+            string appDataFolder = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData);
             optionsBuilder.UseSqlite("Data Source=" + appDataFolder + "/DRARELIA.sqlite");
 
             base.OnConfiguring(optionsBuilder);
@@ -149,13 +149,13 @@ namespace DRARELIA.Model
         /// </summary>
         private void BackupDatabase()
         {
-            string appDataFolder = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData); ;
+            string appDataFolder = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData);
 
             string target = appDataFolder + "\\" + DateTime.Today.ToString("yyMMdd") + "-DRARELIA.sqlite";
 
             if (!System.IO.File.Exists(target))
             {
-                System.IO.File.Copy(appDataFolder + "\\DRARELIA.sqlite", appDataFolder + "\\" + DateTime.Today.ToString("yyMMdd") + "-DRARELIA.sqlite");
+                System.IO.File.Copy(appDataFolder + "\\DRARELIA.sqlite", target);
             }
         }
 

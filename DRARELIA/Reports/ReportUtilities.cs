@@ -27,7 +27,7 @@ namespace DRARELIA.Reports
                 {
                     File.Delete(fileLocationAppdata + "/" + filename);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     //Silent fail
                 }
@@ -204,7 +204,6 @@ namespace DRARELIA.Reports
                         }
                         else
                         {
-                            var pStop = Presence.ListPresencesEnfant(context, enf.EnfantId, dateStart, dateStop);
                             var previousPFP = Presence.PreviousPFP(context,enf.EnfantId,dateStart);
                             if (previousPFP == 0)
                             {
@@ -266,7 +265,7 @@ namespace DRARELIA.Reports
                 {
                     excelPackage.SaveAs(fileOut);
                 }
-                catch (Exception Ex)
+                catch (Exception)
                 {
                     return false;
                 }
@@ -414,7 +413,7 @@ namespace DRARELIA.Reports
                 {
                     excelPackage.SaveAs(fileOut);
                 }
-                catch (Exception Ex)
+                catch (Exception)
                 {
                     return false;
                 }
@@ -620,7 +619,7 @@ namespace DRARELIA.Reports
                 {
                     excelPackage.SaveAs(fileOut);
                 }
-                catch (Exception Ex)
+                catch (Exception)
                 {
                     return false;
                 }
